@@ -155,12 +155,12 @@ public class GameManager : MonoBehaviour
 
     public void ShowMainMenu()
     {
-         
+        canvasRoot.DOAnchorPos(Vector2.zero, canvasRevealTime).SetEase(canvasRevealEase);
     }
 
     public void HideMainMenu()
     {
-
+        canvasRoot.DOAnchorPos(canvasHiddenPosition, canvasRevealTime).SetEase(canvasHideEase);
     }
 
     public void IlluminateScene()
@@ -260,9 +260,9 @@ public class GameManager : MonoBehaviour
             // slot and slides in.
             newCreature.SetDockPosition(tileHolster.dockedCardPositions[i].localPosition);
             newCreature.transform.localPosition = tileHolster.hiddenCardPositions[i].localPosition;
-            // Every tile slides toward the x of slot 0, not its own slot. The delay is staggered
-            // by index, so with startDelay 0.1 slot 3 starts after 0.3s.
-            newCreature.transform.DOLocalMoveX(tileHolster.dockedCardPositions[0].localPosition.x, tileHolster.showHideTime).SetEase(tileHolster.showTilesEase).SetDelay(i * tileHolster.startDelay);
+            // Each tile slides toward the x of its own slot. The delay is staggered by index, so
+            // with startDelay 0.1 slot 3 starts after 0.3s.
+            newCreature.transform.DOLocalMoveX(tileHolster.dockedCardPositions[i].localPosition.x, tileHolster.showHideTime).SetEase(tileHolster.showTilesEase).SetDelay(i * tileHolster.startDelay);
         }
     }
 

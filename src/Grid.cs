@@ -67,6 +67,43 @@ public class Grid : MonoBehaviour
     }
 
     /// <summary>
+    /// Editor function: fills the tileRectangleX by tileRectangleY rectangle from (0,0), and each
+    /// of individualTilePositions, with copies of the tile prefab under gridParent
+    /// </summary>
+    [ContextMenu("Generate Grid")]
+    public void GenerateGrid()
+    {
+        for (int x = 0; x < tileRectangleX; x++)
+        {
+            for (int y = 0; y < tileRectangleY; y++)
+            {
+                GenerateTileAt(x, y);
+            }
+        }
+
+        foreach (var tilePosition in individualTilePositions)
+        {
+            GenerateTileAt(tilePosition.x, tilePosition.y);
+        }
+    }
+
+    /// <summary>
+    /// Editor function: places a copy of tileToPlace under gridParent at placeTileAt
+    /// </summary>
+    [ContextMenu("Place Tile")]
+    public void PlaceTile()
+    {
+        var newTile = Instantiate(tileToPlace, gridParent);
+        newTile.SetWorldPositionFromGrid(placeTileAt, gridData.tileSizePixels, gridData.gridPaddingPixels);
+    }
+
+    private void GenerateTileAt(int x, int y)
+    {
+        var newTile = Instantiate(gridData.tilePrefab, gridParent).GetComponent<Tile>();
+        newTile.SetWorldPositionFromGrid(x, y, gridData.tileSizePixels, gridData.gridPaddingPixels);
+    }
+
+    /// <summary>
     /// Populate adjacentTileMap
     /// </summary>
     private void PopulateLinkedTileList()
