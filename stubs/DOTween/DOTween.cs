@@ -12,7 +12,7 @@ namespace DG.Tweening
     /// </summary>
     public enum Ease
     {
-        Unset, Linear, InQuad, OutQuad, InOutQuad, OutBack
+        Unset, InQuad, OutQuad, InOutQuad, OutBack
     }
 
     public delegate void TweenCallback();
@@ -84,8 +84,6 @@ namespace DG.Tweening
         {
             switch (ease)
             {
-                case Ease.Linear:
-                    return t;
                 case Ease.InQuad:
                     return t * t;
                 case Ease.InOutQuad:
@@ -104,14 +102,28 @@ namespace DG.Tweening
 
         public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration)
         {
-            return Play(null, () =>
+            return To(null, getter, setter, endValue, duration);
+        }
+
+        internal static Tweener To(UnityEngine.Object target, Func<float> getter, Action<float> setter, float endValue, float duration)
+        {
+            return Play(target, () =>
             {
                 float from = getter();
                 return t => setter(from + (endValue - from) * t);
             }, duration);
         }
 
-        internal static Tweener Play(UnityEngine.Object target, Func<Action<float>> start, float duration)
+        internal static Tweener To(UnityEngine.Object target, Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float duration)
+        {
+            return Play(target, () =>
+            {
+                Vector3 from = getter();
+                return t => setter(from + (endValue - from) * t);
+            }, duration);
+        }
+
+        private static Tweener Play(UnityEngine.Object target, Func<Action<float>> start, float duration)
         {
             if (runner == null)
             {
@@ -146,47 +158,28 @@ namespace DG.Tweening
     {
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            return DOTween.Play(target, () =>
-            {
-                Vector3 from = target.position;
-                return t => target.position = from + (endValue - from) * t;
-            }, duration);
+            return DOTween.To(target, () => target.position, value => target.position = value, endValue, duration);
         }
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
-            return DOTween.Play(target, () =>
-            {
-                Vector3 from = target.localPosition;
-                return t => target.localPosition = new Vector3(from.x + (endValue - from.x) * t, target.localPosition.y, target.localPosition.z);
-            }, duration);
+            return DOTween.To(target, () => target.localPosition.x,
+                              x => target.localPosition = new Vector3(x, target.localPosition.y, target.localPosition.z), endValue, duration);
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            return DOTween.Play(target, () =>
-            {
-                Vector3 from = target.localScale;
-                return t => target.localScale = from + (endValue - from) * t;
-            }, duration);
+            return DOTween.To(target, () => target.localScale, value => target.localScale = value, endValue, duration);
         }
 
         public static Tweener DOOrthoSize(this Camera target, float endValue, float duration)
         {
-            return DOTween.Play(target, () =>
-            {
-                float from = target.orthographicSize;
-                return t => target.orthographicSize = from + (endValue - from) * t;
-            }, duration);
+            return DOTween.To(target, () => target.orthographicSize, size => target.orthographicSize = size, endValue, duration);
         }
 
         public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
         {
-            return DOTween.Play(target, () =>
-            {
-                Vector2 from = target.anchoredPosition;
-                return t => target.anchoredPosition = from + (endValue - from) * t;
-            }, duration);
+            return DOTween.To(target, () => target.anchoredPosition, value => target.anchoredPosition = value, endValue, duration);
         }
     }
 }

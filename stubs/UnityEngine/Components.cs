@@ -82,7 +82,7 @@ namespace UnityEngine
     {
         public Sprite(Vector3 size)
         {
-            bounds = new Bounds(Vector3.zero, size);
+            bounds = new Bounds { size = size };
         }
 
         public Bounds bounds { get; }
