@@ -21,7 +21,6 @@ public class Scene
     public GameManager gameManager;
     public Grid grid;
     public Camera camera;
-    public PlayButton playButton;
     public FlipBoxAnimation flipBoxAnimation;
     public DockToScreenBounds whitePanel;
     public DockToScreenBounds blackPanel;
@@ -123,7 +122,7 @@ public class Scene
         gameManager.canvasHideEase = Ease.InQuad;
         var button = Child("Play Button", menu);
         button.AddComponent<BoxCollider2D>().size = new Vector2(3, 1);
-        playButton = button.AddComponent<PlayButton>();
+        var playButton = button.AddComponent<PlayButton>();
         playButton.animator = button.AddComponent<Animator>();
         playButton.onClickPlay = new UnityEvent();
         playButton.onClickPlay.AddListener(gameManager.GUI_ClickPlay);
