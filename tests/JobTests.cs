@@ -25,10 +25,7 @@ public class JobTests
     [Fact]
     public void Play_hides_the_menu_moves_the_camera_to_the_board_and_lights_it()
     {
-        var scene = Scene.Build();
-        scene.Wait(0.6f);
-        scene.Click(3.3f, -12);
-        scene.Wait(1.1f);
+        var scene = Played();
         var gameManager = scene.gameManager;
 
         Near(gameManager.cameraGamePosition, scene.camera.transform.position);
@@ -43,10 +40,7 @@ public class JobTests
     [Fact]
     public void Coin_flip_slides_the_box_in_opens_a_side_and_slides_it_back_while_no_tile_can_be_grabbed()
     {
-        var scene = Scene.Build();
-        scene.Wait(0.6f);
-        scene.Click(3.3f, -12);
-        scene.Wait(1.1f);
+        var scene = Played();
         scene.Drag(-2, 2.2f, 3.3f, 2.2f);
         Assert.Equal(3, Object.FindObjectsOfType<Land>().Length);
         scene.Wait(0.5f);

@@ -10,14 +10,24 @@ using Xunit;
 static class Play
 {
     /// <summary>
-    /// Waits for the menu, clicks play and waits for the intro, the coin flip and the deal.
+    /// Waits for the menu, clicks play and waits for the lights to come up.
     /// </summary>
-    public static Scene Dealt()
+    public static Scene Played()
     {
         var scene = Scene.Build();
         scene.Wait(0.6f);
         scene.Click(3.3f, -12);
-        scene.Wait(4);
+        scene.Wait(1.1f);
+        return scene;
+    }
+
+    /// <summary>
+    /// Plays on through the coin flip and the deal.
+    /// </summary>
+    public static Scene Dealt()
+    {
+        var scene = Played();
+        scene.Wait(2.9f);
         return scene;
     }
 
