@@ -73,10 +73,9 @@ namespace UnityEngine
                 DestroyNow(child.gameObject);
             }
             gameObject.transform.parent?.children.Remove(gameObject.transform);
-            foreach (var each in gameObject.components)
+            foreach (var each in gameObject.components.ToArray())
             {
-                each.destroyed = true;
-                allComponents.Remove(each);
+                DestroyNow(each);
             }
             gameObject.destroyed = true;
             gameObjects.Remove(gameObject);

@@ -52,6 +52,7 @@ namespace UnityEngine
 
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static Collider2D hovered;
+        private static readonly Dictionary<System.Type, int> executionOrders = new Dictionary<System.Type, int>();
 
         public static void RunFrame(float deltaTime)
         {
@@ -133,9 +134,18 @@ namespace UnityEngine
         private static IEnumerable<MonoBehaviour> LiveBehaviours()
         {
             return Object.allComponents.OfType<MonoBehaviour>()
-                .OrderBy(b => b.GetType().GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0)
+                .OrderBy(b => ExecutionOrder(b.GetType()))
                 .ToArray()
                 .Where(b => !b.destroyed && b.enabled && b.awoken && b.gameObject.activeInHierarchy);
+        }
+
+        private static int ExecutionOrder(System.Type type)
+        {
+            if (!executionOrders.TryGetValue(type, out int order))
+            {
+                order = executionOrders[type] = type.GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0;
+            }
+            return order;
         }
 
         /// <summary>
