@@ -287,7 +287,8 @@ public class Scene
     }
 
     /// <summary>
-    /// Press, ten frames of motion, release; both points are taken in the view at the start.
+    /// Press, ten frames of motion, release, and one frame more, as Unity draws the next frame after
+    /// the drop; both points are taken in the view at the start.
     /// </summary>
     public void Drag(float x1, float y1, float x2, float y2)
     {
@@ -303,6 +304,7 @@ public class Scene
             Frame();
         }
         Input.mouseButtonHeld = false;
+        Frame();
         Frame();
     }
 

@@ -51,7 +51,6 @@ static class Play
         creature.SetInitialPowerValues(top, bottom, left, right);
         creature.SetLandType(landType);
         scene.Drag(creature.transform.position.x, creature.transform.position.y, x * 1.1f, y * 1.1f);
-        scene.Frame();
         return creature;
     }
 
@@ -59,7 +58,6 @@ static class Play
     {
         Vector3 pool = scene.pools.Single(p => p.landType == landType).transform.position;
         scene.Drag(pool.x, pool.y, x * 1.1f, y * 1.1f);
-        scene.Frame();
     }
 
     public static bool IsWhite(Creature creature) => creature.creatureAnimator.GetBool("IsWhite");

@@ -123,11 +123,9 @@ public class RuleTests
     {
         var scene = Dealt();
         scene.Drag(-2, 2.2f, -5, 5);
-        scene.Frame();
         Assert.Equal(3, Object.FindObjectsOfType<Land>().Length);
 
         scene.Drag(-2, 2.2f, -2, 1.1f);
-        scene.Frame();
         Assert.Equal(3, Object.FindObjectsOfType<Land>().Length);
     }
 
@@ -170,7 +168,6 @@ public class RuleTests
         foreach (var (x, y) in new[] { (0f, 0f), (10f, 2f) })
         {
             scene.Drag(slot.x, slot.y, x, y);
-            scene.Frame();
             Assert.Same(scene.gameManager.whiteTileHolster.tileParent, hand[0].transform.parent);
             Near(slot, hand[0].transform.position);
             Assert.Equal(hand[0].dockedScale, hand[0].transform.localScale);
