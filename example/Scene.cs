@@ -360,7 +360,7 @@ public class Scene
         foreach (var holster in new[] { gameManager.whiteTileHolster, gameManager.blackTileHolster })
         {
             text.AppendLine(holster == gameManager.whiteTileHolster ? "white hand:" : "black hand:");
-            foreach (var creature in UnityEngine.Object.FindObjectsOfType<Creature>().Where(c => c.transform.parent == holster.tileParent))
+            foreach (var creature in Hand(holster))
             {
                 text.AppendLine($"  {Describe(creature)} at {V(creature.transform.position)}");
             }
@@ -371,7 +371,7 @@ public class Scene
             text.AppendLine($"  {pool.landType} at {V(pool.transform.position)}");
         }
         text.AppendLine("buff indicators shown:");
-        foreach (var indicator in UnityEngine.Object.FindObjectsOfType<BuffIndicator>().Where(i => i.textMeshPro.transform.localScale.x > 0.01f))
+        foreach (var indicator in ShownIndicators())
         {
             Color color = indicator.textMeshPro.color;
             text.AppendLine($"  {indicator.textMeshPro.text} on {Cell(indicator.transform.parent.GetComponent<Tile>())} " +
@@ -383,6 +383,16 @@ public class Scene
     public static Tile[] BoardTiles()
     {
         return UnityEngine.Object.FindObjectsOfType<Tile>().Where(t => Grid.TryGetAdjacentTiles(t, out _)).ToArray();
+    }
+
+    public static Creature[] Hand(TileHolster holster)
+    {
+        return UnityEngine.Object.FindObjectsOfType<Creature>().Where(c => c.transform.parent == holster.tileParent).ToArray();
+    }
+
+    public static BuffIndicator[] ShownIndicators()
+    {
+        return UnityEngine.Object.FindObjectsOfType<BuffIndicator>().Where(i => i.textMeshPro.transform.localScale.x > 0.01f).ToArray();
     }
 
     public static string Describe(Tile tile)

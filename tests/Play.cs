@@ -38,8 +38,7 @@ static class Play
 
     public static Creature[] Hand(Scene scene, bool white)
     {
-        var holster = white ? scene.gameManager.whiteTileHolster : scene.gameManager.blackTileHolster;
-        return Object.FindObjectsOfType<Creature>().Where(c => c.transform.parent == holster.tileParent).ToArray();
+        return Scene.Hand(white ? scene.gameManager.whiteTileHolster : scene.gameManager.blackTileHolster);
     }
 
     /// <summary>

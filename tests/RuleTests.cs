@@ -236,7 +236,6 @@ public class RuleTests
 
     private static string[] ShownBuffs()
     {
-        return Object.FindObjectsOfType<BuffIndicator>().Where(i => i.textMeshPro.transform.localScale.x > 0.01f)
-            .Select(i => Cell(i.transform.parent.GetComponent<Tile>()) + " " + i.textMeshPro.text).OrderBy(s => s).ToArray();
+        return Scene.ShownIndicators().Select(i => Cell(i.transform.parent.GetComponent<Tile>()) + " " + i.textMeshPro.text).OrderBy(s => s).ToArray();
     }
 }
