@@ -37,9 +37,7 @@ public class BuffIndicator : MonoBehaviour
     public void ShowIndicator(int value, Color color)
     {
         textMeshPro.color = color;
-        // Sets the shared font material, so every text using that material gets this glow colour
-        // too.
-        textMeshPro.fontSharedMaterial.SetColor(ShaderUtilities.ID_GlowColor, color);
+        textMeshPro.fontMaterial.SetColor(ShaderUtilities.ID_GlowColor, color);
         hoverLight.color = color;
 
         textMeshPro.text = "+" + value;
@@ -63,9 +61,8 @@ public class BuffIndicator : MonoBehaviour
     {
         if (immediately)
         {
-            // Sets the light but not lightIntensity, so a later Update restores lightIntensity if
-            // it is not already zero.
             textMeshPro.transform.localScale = Vector2.zero;
+            lightIntensity = 0;
             hoverLight.intensity = 0;
         }
         else

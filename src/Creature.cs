@@ -84,12 +84,10 @@ public class Creature : Tile
         this.creatureSide = creatureSide;
 
         creatureAnimator.SetBool(kIsWhite, creatureSide == CreatureSide.White);
-        // Passes quaternion components (not Euler angles) as x and z; these are zero only for
-        // rotations about y alone.
         flipTransform.localRotation = Quaternion.Euler(
-            new Vector3(flipTransform.localRotation.x,
+            new Vector3(flipTransform.localRotation.eulerAngles.x,
                         creatureSide == CreatureSide.White ? whiteRotation : blackRotation,
-                        flipTransform.localRotation.z));
+                        flipTransform.localRotation.eulerAngles.z));
     }
 
     public void SetLandType(Land.LandType landType)

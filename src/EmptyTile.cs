@@ -54,12 +54,9 @@ public class EmptyTile : Tile
 
     protected override void OnMouseExit()
     {
+        spriteRendererAnimator.SetBool(kAnimatorIsHoveringToggle, false);
         if (!GameManager.IsNavigatingMenus())
         {
-            if (GrabManager.IsGrabbing())
-            {
-                spriteRendererAnimator.SetBool(kAnimatorIsHoveringToggle, false);
-            }
             base.OnMouseExit();
         }
     }

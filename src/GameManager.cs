@@ -165,13 +165,11 @@ public class GameManager : MonoBehaviour
 
     public void IlluminateScene()
     {
-        // The camera-tween flag is set to true both here and in the completion callback;
-        // SetPlayerOne is what sets it back to false.
         isTweeningCamera = true;
         Camera.main.DOOrthoSize(cameraData.maxCameraSize, introLightTime).SetEase(introLightEaseLighten);
         Camera.main.transform.DOMove(cameraGamePosition, introLightTime).SetEase(introLightEaseLighten).OnComplete(() =>
         {
-            isTweeningCamera = true;
+            isTweeningCamera = false;
         });
         DOTween.To(() => globalLightIntensityTween, x => globalLightIntensityTween = x, globalLightIntensity, introLightTime).SetEase(introLightEaseLighten);
         DOTween.To(() => overheadLightIntensityTween, x => overheadLightIntensityTween = x, overheadLightIntensity, introLightTime).SetEase(introLightEaseLighten);
@@ -199,6 +197,8 @@ public class GameManager : MonoBehaviour
         // This move uses the lighten ease while the other tweens here use the darken ease.
         Camera.main.transform.DOMove(cameraMenuPosition, introLightTime).SetEase(introLightEaseLighten).OnComplete(() =>
         {
+            // Stays true, so the camera controller cannot pull the camera from the menu framing
+            // back inside the board's bounds.
             isTweeningCamera = true;
         });
         DOTween.To(() => globalLightIntensityTween, x => globalLightIntensityTween = x, 0, introLightTime).SetEase(introLightEaseDarken);
@@ -403,11 +403,9 @@ public class GameManager : MonoBehaviour
 
     public bool IsHalfTimeFinished()
     {
-        // Unlike the other queries, this one clears only the returned copy, so the flag stays set
-        // and this always returns false.
         bool answer = isHalfTimeFinished;
         if (isHalfTimeFinished)
-            answer = false;
+            isHalfTimeFinished = false;
         return answer;
     }
 

@@ -23,16 +23,16 @@ public static class TileUtilities
 
     public static Vector2 WorldSpacePositionToTilePosition(Vector2 position)
     {
-        var x = position.x / Grid.TileSizePixels() * 100f;
-        var y = position.y / Grid.TileSizePixels() * 100f;
+        var x = position.x / (Grid.TileSizePixels() + Grid.GridPaddingPixels()) * 100f;
+        var y = position.y / (Grid.TileSizePixels() + Grid.GridPaddingPixels()) * 100f;
 
         return new Vector2(x, y);
     }
 
     public static Vector2 WorldSpacePositionToTilePosition(Vector2 position, int gridPaddingPixels, int tileSizePixels)
     {
-        var x = position.x / tileSizePixels * 100f;
-        var y = position.y / tileSizePixels * 100f;
+        var x = position.x / (tileSizePixels + gridPaddingPixels) * 100f;
+        var y = position.y / (tileSizePixels + gridPaddingPixels) * 100f;
 
         return new Vector2(x, y);
     }

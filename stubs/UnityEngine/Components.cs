@@ -92,6 +92,15 @@ namespace UnityEngine
     {
         private readonly Dictionary<int, Color> colors = new Dictionary<int, Color>();
 
+        public Material()
+        {
+        }
+
+        public Material(Material source)
+        {
+            colors = new Dictionary<int, Color>(source.colors);
+        }
+
         public void SetColor(int nameID, Color color) => colors[nameID] = color;
     }
 

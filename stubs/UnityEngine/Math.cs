@@ -89,6 +89,16 @@ namespace UnityEngine
                 cx * cy * sz - sx * sy * cz,
                 cx * cy * cz + sx * sy * sz);
         }
+
+        /// <summary>
+        /// The Euler angles in degrees, each from 0 to 360, that Euler turns back into this rotation.
+        /// </summary>
+        public Vector3 eulerAngles => new Vector3(
+            Degrees(System.Math.Asin(Mathf.Clamp(2 * (w * x - y * z), -1, 1))),
+            Degrees(System.Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y))),
+            Degrees(System.Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z))));
+
+        private static float Degrees(double radians) => (float)(radians * 180 / System.Math.PI + 360) % 360;
     }
 
     public struct Color

@@ -51,6 +51,14 @@ namespace TMPro
         /// Shared by every text that is given the same material.
         /// </summary>
         public Material fontSharedMaterial;
+
+        private Material ownMaterial;
+
+        /// <summary>
+        /// This text's own copy of fontSharedMaterial, made on first use, so its colours reach no
+        /// other text.
+        /// </summary>
+        public Material fontMaterial => ownMaterial ??= new Material(fontSharedMaterial);
     }
 
     public static class ShaderUtilities
