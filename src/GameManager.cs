@@ -546,7 +546,7 @@ public class GameManager : MonoBehaviour
         return -1;
     }
 
-    public static Color GetMomumentBuffColor()
+    public static Color GetMonumentBuffColor()
     {
         if (instance != null)
         {

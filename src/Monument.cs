@@ -13,13 +13,13 @@ public class Monument : Tile
                 // Unlike Land, a monument shows its buff on every neighbour, without checking type
                 // or whether the tile is revealed.
                 adjacentTiles.northTile?.ShowBuffInteger(
-                    GameManager.GetMonumentBuffAmount(), GameManager.GetMomumentBuffColor());
+                    GameManager.GetMonumentBuffAmount(), GameManager.GetMonumentBuffColor());
                 adjacentTiles.southTile?.ShowBuffInteger(
-                    GameManager.GetMonumentBuffAmount(), GameManager.GetMomumentBuffColor());
+                    GameManager.GetMonumentBuffAmount(), GameManager.GetMonumentBuffColor());
                 adjacentTiles.eastTile?.ShowBuffInteger(
-                    GameManager.GetMonumentBuffAmount(), GameManager.GetMomumentBuffColor());
+                    GameManager.GetMonumentBuffAmount(), GameManager.GetMonumentBuffColor());
                 adjacentTiles.westTile?.ShowBuffInteger(
-                    GameManager.GetMonumentBuffAmount(), GameManager.GetMomumentBuffColor());
+                    GameManager.GetMonumentBuffAmount(), GameManager.GetMonumentBuffColor());
             }
 
             base.OnMouseEnter();
