@@ -13,7 +13,7 @@ public static class TileUtilities
         return new Vector2(x, y);
     }
 
-    public static Vector2 TilePositionToWorldSpacePosition(Vector2 position, int gridPaddingPixels, int tileSizePixels)
+    public static Vector2 TilePositionToWorldSpacePosition(Vector2 position, int tileSizePixels, int gridPaddingPixels)
     {
         var x = (position.x * tileSizePixels) / 100f + ((position.x * gridPaddingPixels) / 100f);
         var y = (position.y * tileSizePixels) / 100f + ((position.y * gridPaddingPixels) / 100f);
@@ -29,7 +29,7 @@ public static class TileUtilities
         return new Vector2(x, y);
     }
 
-    public static Vector2 WorldSpacePositionToTilePosition(Vector2 position, int gridPaddingPixels, int tileSizePixels)
+    public static Vector2 WorldSpacePositionToTilePosition(Vector2 position, int tileSizePixels, int gridPaddingPixels)
     {
         var x = position.x / (tileSizePixels + gridPaddingPixels) * 100f;
         var y = position.y / (tileSizePixels + gridPaddingPixels) * 100f;

@@ -198,7 +198,7 @@ public class JobTests
         Assert.All(cells, tile => Assert.Same(scene.grid.gridParent, tile.transform.parent));
         Assert.All(cells, tile => Near(tile.GetGridPosition() * 1.1f, tile.transform.position));
         Assert.All(cells, tile => Near(tile.GetGridPosition(), TileUtilities.WorldSpacePositionToTilePosition(tile.transform.position)));
-        Assert.All(cells, tile => Near(tile.GetGridPosition(), TileUtilities.WorldSpacePositionToTilePosition(tile.transform.position, 10, 100)));
+        Assert.All(cells, tile => Near(tile.GetGridPosition(), TileUtilities.WorldSpacePositionToTilePosition(tile.transform.position, 100, 10)));
         Assert.Equal(new Vector2(3, 5), cells.OfType<Monument>().Single().GetGridPosition());
         Assert.Equal(new[] { new Vector2(2, 5), new Vector2(4, 5) },
                      cells.OfType<EmptyTile>().Select(t => t.GetGridPosition()).Where(p => p.y == 5).OrderBy(p => p.x));
