@@ -18,11 +18,11 @@ public class CameraController : MonoBehaviour
     private float boundsLeft;
 
     private Vector2 positionLastFrame;
-    private float targetOrthographicPosition;
+    private float targetOrthographicSize;
 
     private void Awake()
     {
-        targetOrthographicPosition = Camera.main.orthographicSize;
+        targetOrthographicSize = Camera.main.orthographicSize;
 
         // Bounds are fixed once from the start position and maxCameraSize, so the view at max size
         // exactly fills them.
@@ -61,13 +61,13 @@ public class CameraController : MonoBehaviour
                     // The target is always positive, so this is true only when scrolling up,
                     // resetting the target to the current size before zooming in.
                     if (Mathf.Sign(Input.mouseScrollDelta.y)
-                        != Mathf.Sign(targetOrthographicPosition))
+                        != Mathf.Sign(targetOrthographicSize))
                     {
-                        targetOrthographicPosition = Camera.main.orthographicSize;
+                        targetOrthographicSize = Camera.main.orthographicSize;
                     }
 
-                    targetOrthographicPosition = Mathf.Clamp(
-                        targetOrthographicPosition - Input.mouseScrollDelta.y * scrollSpeed,
+                    targetOrthographicSize = Mathf.Clamp(
+                        targetOrthographicSize - Input.mouseScrollDelta.y * scrollSpeed,
                         cameraData.minCameraSize,
                         cameraData.maxCameraSize
                     );
@@ -78,18 +78,18 @@ public class CameraController : MonoBehaviour
         }
         else
         {
-            targetOrthographicPosition = Camera.main.orthographicSize;
+            targetOrthographicSize = Camera.main.orthographicSize;
         }
     }
 
     private void LerpToOrthographicSize()
     {
-        if (Camera.main.orthographicSize != targetOrthographicPosition)
+        if (Camera.main.orthographicSize != targetOrthographicSize)
         {
             // Eases a fraction of the gap each frame; it slows as it nears the target and may
             // never equal it exactly.
             Camera.main.orthographicSize = Mathf.Lerp(Camera.main.orthographicSize,
-                            targetOrthographicPosition,
+                            targetOrthographicSize,
                             scrollLerpSpeed * Time.deltaTime);
             CorrectBounds();
         }
