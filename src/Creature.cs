@@ -148,11 +148,11 @@ public class Creature : Tile
     /// Base power plus every adjacent land buff, e.g. top 3 next to two matching lands giving 1
     /// each returns 5.
     /// </summary>
-    public int GetPowerValue(CreatureEdge side)
+    public int GetPowerValue(CreatureEdge edge)
     {
         int value = 0;
 
-        switch (side)
+        switch (edge)
         {
             case CreatureEdge.Top:
                 value = creaturePowers.top;
