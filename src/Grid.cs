@@ -63,7 +63,7 @@ public class Grid : MonoBehaviour
         }
         instance = this;
 
-        PopulateLinkedTileList();
+        PopulateAdjacentTileMap();
     }
 
     /// <summary>
@@ -106,7 +106,7 @@ public class Grid : MonoBehaviour
     /// <summary>
     /// Populate adjacentTileMap
     /// </summary>
-    private void PopulateLinkedTileList()
+    private void PopulateAdjacentTileMap()
     {
         // Only Tile objects active in the scene at this moment are found. Tiles instantiated
         // later, such as pool copies, never get their own entry here.
