@@ -23,9 +23,9 @@ public class GrabManager : MonoBehaviour
     {
         if (Input.GetMouseButton(0) && IsGrabbing())
         {
-            // Runs in LateUpdate, after the frame's Update calls, with the screen point cast to
-            // Vector2 so z is discarded.
-            currentlyGrabbedTile.MoveTo((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition));
+            // Runs in LateUpdate, after the frame's Update calls. MoveTo takes a Vector2, so z is
+            // discarded.
+            currentlyGrabbedTile.MoveTo(Camera.main.ScreenToWorldPoint(Input.mousePosition));
         }
 
         if (Input.GetMouseButtonUp(0) && IsGrabbing())

@@ -152,8 +152,8 @@ public class Tile : MonoBehaviour
             {
                 // Track the relative mouse position to the top left
                 // of our tile
-                mouseOffsetOnClick = (Vector2)transform.position -
-                    (Vector2) Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                mouseOffsetOnClick = transform.position -
+                    Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
                 // Tell the grab manager we grabbed this tile
                 GrabManager.RegisterCurrentlyGrabbedTile(this);
