@@ -194,9 +194,8 @@ public class Land : Tile
         }
 
         // Check if the released tile is ALSO a land tile
-        if (tile is Land)
+        if (tile is Land released)
         {
-            Land released = (Land)tile;
             if (released.landType == landType) // Released tile is same type as this land tile
             {
                 if (CanIncreaseLevel())
